@@ -1,0 +1,49 @@
+using System;
+using System.Text;
+using System.Security.Cryptography;
+namespace BraraVik.Security
+{
+    public class SecureConnectionHelper
+    {
+        public static string symmDecrypt(string cipherText, string applicationEntropy)
+        {
+            SymmetricAlgorithm symm = Rijndael.Create();
+
+            //Convert entropy to Byte Array
+            byte[] entropyBytes = System.Text.Encoding.UTF8.GetBytes(applicationEntropy);
+
+            //iVBytes
+            int iVBytesSize = symm.KeySize / 8; ;
+            byte[] iVBytes = new byte[iVBytesSize];
+            Array.Copy(entropyBytes, iVBytes, iVBytesSize);
+
+            //Decryption
+            SymmetricCryptographer symmCrypt = new SymmetricCryptographer(symm, iVBytes);
+            byte[] cipherBytes = Convert.FromBase64String(cipherText);
+
+            return Encoding.UTF8.GetString(symmCrypt.Decrypt(cipherBytes));
+
+        }
+
+        public static string symmEncrypt(string plainText, string applicationEntropy)
+        {
+            //Pick an encryption algorithm. In this case we're going to use AES.
+            SymmetricAlgorithm symm = Rijndael.Create();
+
+            //Convert entropy to Byte Array
+            byte[] entropyBytes = System.Text.Encoding.UTF8.GetBytes(applicationEntropy);
+            
+            //iVBytes
+            int iVBytesSize = symm.KeySize / 8; ;
+            byte[] iVBytes = new byte[iVBytesSize];
+            Array.Copy(entropyBytes, iVBytes, iVBytesSize);
+
+            //Encrypt the data and convert the result to a base 64 string to make it easy
+            //to embed in XML.	
+            SymmetricCryptographer symmCrypt = new SymmetricCryptographer(symm, iVBytes);
+            byte[] plainBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
+
+            return Convert.ToBase64String(symmCrypt.Encrypt(plainBytes));
+        }
+    }
+}

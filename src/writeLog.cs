@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Diagnostics;
+
+
+namespace BraraVik
+{
+    /// <summary>
+    /// 记录日志类
+    /// </summary>
+    public static class writeLog
+    {
+
+        public static void writeLogMsg(string errContent)
+        {
+            string directoryPath = AppDomain.CurrentDomain.BaseDirectory + LogName + "\\";
+
+            string logName = string.Format("{0:yyyyMMdd}", DateTime.Now);
+            string filePath = directoryPath + logName + ".txt";
+
+            StreamWriter sr;
+            try
+            {
+                if (File.Exists(filePath))
+                {
+                    sr = File.AppendText(filePath);
+                    sr.WriteLine(errContent);
+                    sr.Close();
+                }
+                else
+                {
+                    FileStream fs = File.Create(filePath);
+                    fs.Close();
+
+                    sr = File.AppendText(filePath);
+                    sr.WriteLine(errContent);
+                    sr.Close();
+                }
+            }
+            catch (Exception ex)
+            {
+                string directoryPath2 = AppDomain.CurrentDomain.BaseDirectory + LogName + "\\";
+
+                string logName2 = string.Format("{0:yyyyMMdd}", DateTime.Now);
+                string filePath2 = directoryPath2 + logName2 + "_" + new Random().Next(1, 1000) + ".txt";
+
+                if (File.Exists(filePath2))
+                {
+                    sr = File.AppendText(filePath2);
+                    sr.WriteLine(errContent);
+                    sr.Close();
+                }
+                else
+                {
+                    FileStream fs = File.Create(filePath2);
+                    fs.Close();
+
+                    sr = File.AppendText(filePath2);
+                    sr.WriteLine(errContent);
+                    sr.Close();
+                }
+            }
+        }
+
+
+
+
+
+
+
+        /// <summary>
+        /// 获取当前执行的方法名
+        /// </summary>
+        /// <returns></returns>
+        public static string GetMethodName()
+        {
+            try
+            {
+                StackTrace ss = new StackTrace(true);
+                return ss.GetFrame(1).GetMethod().Name.ToString();
+
+            }
+            catch (Exception ex)
+            {
+                //1. write err in local log file
+                writeLogMsg(string.Format("时间：{0}； 文件路径：{1}； 方法名称：{2}； 错误信息：{3}；", string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now), writeLog.GetMethodLocateFileName(), writeLog.GetMethodName(), ex.ToString()));
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// 获取当前执行的方法位于哪个文件
+        /// </summary>
+        /// <returns></returns>
+        public static string GetMethodLocateFileName()
+        {
+            try
+            {
+                StackTrace ss = new StackTrace(true);
+                return ss.GetFrame(1).GetFileName();
+            }
+            catch (Exception ex)
+            {
+                //1. write err in local log file
+                writeLogMsg(string.Format("时间：{0}； 文件路径：{1}； 方法名称：{2}； 错误信息：{3}；", string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now), writeLog.GetMethodLocateFileName(), writeLog.GetMethodName(), ex));
+                return "";
+            }
+        }
+
+
+
+        private static string LogName = System.Configuration.ConfigurationManager.AppSettings["logName"].ToString();
+    }
+}
