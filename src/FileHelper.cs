@@ -173,7 +173,7 @@ namespace BraraVik
             try
             {
                 // The stream is not closed if Write throws.
-                FileStream fs = File.Open(path, FileMode.Create);
+                FileStream fs = System.IO.File.Open(path, FileMode.Create);
                 fs.Write(byteArray, 0, byteArray.Length);
                 fs.Close();
                 return true;

@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Net;
 using System.Net.Mail;
+using BraraVik.Log;
 
 namespace BraraVik
 {

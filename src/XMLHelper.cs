@@ -16,7 +16,7 @@ namespace BraraVik
         /// <returns></returns>
         public static XmlDocument LoadDocFromFile(string path)
         {
-            string xmlFileStr = File.ReadAllText(path, Encoding.UTF8);
+            string xmlFileStr = System.IO.File.ReadAllText(path, Encoding.UTF8);
             XmlDocument doc = LoadDocFromString(xmlFileStr);
             return doc;
         }
@@ -81,7 +81,7 @@ namespace BraraVik
         /// <returns></returns>
         public static object Deserialize(string filePath, Type t)
         {
-            if (!File.Exists(filePath))
+            if (!System.IO.File.Exists(filePath))
             {
                 return null;
             }

@@ -22,18 +22,18 @@ namespace BraraVik
             StreamWriter sr;
             try
             {
-                if (File.Exists(filePath))
+                if (System.IO.File.Exists(filePath))
                 {
-                    sr = File.AppendText(filePath);
+                    sr = System.IO.File.AppendText(filePath);
                     sr.WriteLine(errContent);
                     sr.Close();
                 }
                 else
                 {
-                    FileStream fs = File.Create(filePath);
+                    FileStream fs = System.IO.File.Create(filePath);
                     fs.Close();
 
-                    sr = File.AppendText(filePath);
+                    sr = System.IO.File.AppendText(filePath);
                     sr.WriteLine(errContent);
                     sr.Close();
                 }
@@ -45,18 +45,18 @@ namespace BraraVik
                 string logName2 = string.Format("{0:yyyyMMdd}", DateTime.Now);
                 string filePath2 = directoryPath2 + logName2 + "_" + new Random().Next(1, 1000) + ".txt";
 
-                if (File.Exists(filePath2))
+                if (System.IO.File.Exists(filePath2))
                 {
-                    sr = File.AppendText(filePath2);
+                    sr = System.IO.File.AppendText(filePath2);
                     sr.WriteLine(errContent);
                     sr.Close();
                 }
                 else
                 {
-                    FileStream fs = File.Create(filePath2);
+                    FileStream fs = System.IO.File.Create(filePath2);
                     fs.Close();
 
-                    sr = File.AppendText(filePath2);
+                    sr = System.IO.File.AppendText(filePath2);
                     sr.WriteLine(errContent);
                     sr.Close();
                 }
