@@ -102,7 +102,7 @@ namespace BraraVik
             int len = 0;
             for (int i = 1; i <= length; i++)
             {
-                char ch = s[s.Length - i];
+                char ch = s[s.Length - 1];
                 if (ch > 255)
                 {
                     len = len + 2;

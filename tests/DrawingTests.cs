@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
+using BraraVik.Drawing;
 using Xunit;
 
 namespace BraraVik.Tests
@@ -62,6 +64,108 @@ namespace BraraVik.Tests
                 Assert.False(HasPixel(plain, isOrange));
                 Assert.True(HasPixel(hover, isModelColour));
                 Assert.True(HasPixel(hover, isOrange));
+            }
+        }
+
+        static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "BraraVik.Tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        static MemoryStream WhitePicture(int width, int height)
+        {
+            var stream = new MemoryStream();
+            using (var bmp = new Bitmap(width, height))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                    g.Clear(Color.White);
+                bmp.Save(stream, ImageFormat.Png);
+            }
+            stream.Position = 0;
+            return stream;
+        }
+
+        static string RedPicture(string dir, int size)
+        {
+            string path = Path.Combine(dir, "mark" + size + ".png");
+            using (var bmp = new Bitmap(size, size))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                    g.Clear(Color.Red);
+                bmp.Save(path, ImageFormat.Png);
+            }
+            return path;
+        }
+
+        static bool IsRed(Color c)
+        {
+            return c.R > 200 && c.G < 60 && c.B < 60;
+        }
+
+        static bool IsWhite(Color c)
+        {
+            return c.R > 240 && c.G > 240 && c.B > 240;
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        public void J18_AddImageSignPic_RightBottom(int comprssStatus)
+        {
+            string dir = TempDir();
+            string saved = Path.Combine(dir, "signed.jpg");
+
+            ImageHelper.AddImageSignPic(WhitePicture(200, 200), saved, RedPicture(dir, 20),
+                ImageHelper.WatermarkPosition.RightBottom, comprssStatus, 90, 10);
+
+            using (var bmp = new Bitmap(saved))
+            {
+                // 200 * .99 - 20 = 178: the mark covers 178..197 on both axes.
+                Assert.True(IsRed(bmp.GetPixel(188, 188)));
+                Assert.True(IsWhite(bmp.GetPixel(10, 10)));
+                Assert.True(IsWhite(bmp.GetPixel(188, 10)));
+                Assert.True(IsWhite(bmp.GetPixel(10, 188)));
+                Assert.True(IsWhite(bmp.GetPixel(100, 100)));
+            }
+        }
+
+        [Fact]
+        public void J18_AddImageSignPic_NoneOrLargeMark_SavesThePictureUnchanged()
+        {
+            string dir = TempDir();
+            string none = Path.Combine(dir, "none.png");
+            string large = Path.Combine(dir, "large.png");
+
+            ImageHelper.AddImageSignPic(WhitePicture(50, 50), none, RedPicture(dir, 20),
+                ImageHelper.WatermarkPosition.None, 0, 90, 10);
+            ImageHelper.AddImageSignPic(WhitePicture(50, 50), large, RedPicture(dir, 60),
+                ImageHelper.WatermarkPosition.Center, 0, 90, 10);
+
+            foreach (string path in new[] { none, large })
+                using (var bmp = new Bitmap(path))
+                    Assert.False(HasPixel(bmp, c => !IsWhite(c)));
+        }
+
+        [Fact]
+        public void J18_AddImageSignText_Center()
+        {
+            string dir = TempDir();
+            string saved = Path.Combine(dir, "text.png");
+
+            ImageHelper.AddImageSignText(WhitePicture(200, 200), saved, "WWW",
+                ImageHelper.WatermarkPosition.Center, 0, 90, "DejaVu Sans", 30);
+
+            using (var bmp = new Bitmap(saved))
+            {
+                bool centreChanged = false;
+                for (int y = 90; y < 110; y++)
+                    for (int x = 80; x < 120; x++)
+                        centreChanged |= !IsWhite(bmp.GetPixel(x, y));
+                Assert.True(centreChanged);
+                Assert.True(IsWhite(bmp.GetPixel(5, 5)));
+                Assert.True(IsWhite(bmp.GetPixel(195, 195)));
             }
         }
     }

@@ -236,6 +236,23 @@ namespace BraraVik.Drawing
         }
 
         /// <summary>
+        /// 水印方位：0=左上，1=正上，2=右上，3=左中，4=居中，5=右中，6=左下，7=正下，8=右下
+        /// </summary>
+        public enum WatermarkPosition
+        {
+            LeftTop,
+            MiddleTop,
+            RightTop,
+            LeftMiddle,
+            Center,
+            RightMiddle,
+            LeftBottom,
+            MiddleBottom,
+            RightBottom,
+            None
+        }
+
+        /// <summary>
         /// 根据源文件的尺寸以及设定的缩略图的尺寸确定拉伸后的尺寸
         /// </summary>
         public static PicSize AdjustSize(int spcWidth, int spcHeight, int orgWidth, int orgHeight)

@@ -81,6 +81,7 @@ namespace BraraVik.Security
             Rijndael aes = Rijndael.Create();
             try
             {
+                aes.Mode = CipherMode.ECB;
                 using (MemoryStream mStream = new MemoryStream())
                 {
                     using (CryptoStream cStream = new CryptoStream(mStream, aes.CreateDecryptor(bKey, bIV), CryptoStreamMode.Write))

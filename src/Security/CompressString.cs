@@ -25,7 +25,7 @@ namespace BraraVik.Security
             inArray = ms.ToArray();
             ms.Close();
 
-            return Encoding.Unicode.GetString(inArray);
+            return System.Convert.ToBase64String(inArray);
         }
 
 
@@ -34,7 +34,7 @@ namespace BraraVik.Security
         // 返回值也为字符串
         public static string Decompress(string strSource)
         {
-            byte[] inArray = Encoding.Unicode.GetBytes(strSource);
+            byte[] inArray = System.Convert.FromBase64String(strSource);
             MemoryStream ms = new MemoryStream();
             ms.Write(inArray, 0, inArray.Length);
             ms.Position = 0;
