@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Text;
 using BraraVik.Drawing;
 using Xunit;
 
@@ -67,13 +68,6 @@ namespace BraraVik.Tests
             }
         }
 
-        static string TempDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "BraraVik.Tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         static MemoryStream WhitePicture(int width, int height)
         {
             var stream = new MemoryStream();
@@ -114,7 +108,7 @@ namespace BraraVik.Tests
         [InlineData(1)]
         public void J18_AddImageSignPic_RightBottom(int comprssStatus)
         {
-            string dir = TempDir();
+            string dir = FileTests.TempDir();
             string saved = Path.Combine(dir, "signed.jpg");
 
             ImageHelper.AddImageSignPic(WhitePicture(200, 200), saved, RedPicture(dir, 20),
@@ -134,7 +128,7 @@ namespace BraraVik.Tests
         [Fact]
         public void J18_AddImageSignPic_NoneOrLargeMark_SavesThePictureUnchanged()
         {
-            string dir = TempDir();
+            string dir = FileTests.TempDir();
             string none = Path.Combine(dir, "none.png");
             string large = Path.Combine(dir, "large.png");
 
@@ -151,7 +145,7 @@ namespace BraraVik.Tests
         [Fact]
         public void J18_AddImageSignText_Center()
         {
-            string dir = TempDir();
+            string dir = FileTests.TempDir();
             string saved = Path.Combine(dir, "text.png");
 
             ImageHelper.AddImageSignText(WhitePicture(200, 200), saved, "WWW",
@@ -167,6 +161,94 @@ namespace BraraVik.Tests
                 Assert.True(IsWhite(bmp.GetPixel(5, 5)));
                 Assert.True(IsWhite(bmp.GetPixel(195, 195)));
             }
+        }
+
+        [Fact]
+        public void J16_CreateThumbnail_KeepsTheRatio()
+        {
+            var helper = new ImageHelper();
+            using (var original = new Bitmap(400, 200))
+            {
+                Assert.Equal(new Size(100, 50), helper.CreateThumbnail(original, 100, 100).Size);
+                Assert.Equal(new Size(60, 30), helper.CreateThumbnail(original, 100, 30).Size);
+                Assert.Same(original, helper.CreateThumbnail(original, 400, 300));
+                Assert.Equal(new Size(80, 40), helper.CreateThumbnail(original, 80).Size);
+                Assert.Same(original, helper.CreateThumbnail(original, 500));
+            }
+        }
+
+        [Theory]
+        [InlineData(ImageHelper.ResizeMode.Solid, 100, 100)]
+        [InlineData(ImageHelper.ResizeMode.Liquid, 100, 50)]
+        [InlineData(ImageHelper.ResizeMode.Width, 100, 50)]
+        [InlineData(ImageHelper.ResizeMode.Height, 200, 100)]
+        [InlineData(ImageHelper.ResizeMode.Cut, 100, 100)]
+        [InlineData(ImageHelper.ResizeMode.Part, 100, 100)]
+        [InlineData(ImageHelper.ResizeMode.Contain, 100, 100)]
+        [InlineData(ImageHelper.ResizeMode.None, 100, 100)]
+        public void J16_MakeThumbnail_SizeOfEachMode(ImageHelper.ResizeMode mode, int width, int height)
+        {
+            using (Image thumb = ImageHelper.MakeThumbnail(WhitePicture(400, 200), 100, 100, mode))
+                Assert.Equal(new Size(width, height), thumb.Size);
+        }
+
+        [Fact]
+        public void J16_AdjustSizeFormatsAndJpeg()
+        {
+            ImageHelper.PicSize wide = ImageHelper.AdjustSize(100, 100, 400, 200);
+            ImageHelper.PicSize small = ImageHelper.AdjustSize(100, 100, 40, 20);
+            ImageHelper.PicSize tall = ImageHelper.AdjustSize(100, 100, 100, 400);
+            Assert.Equal(new[] { 100, 50 }, new[] { wide.Width, wide.Height });
+            Assert.Equal(new[] { 40, 20 }, new[] { small.Width, small.Height });
+            Assert.Equal(new[] { 25, 100 }, new[] { tall.Width, tall.Height });
+
+            Assert.Equal(ImageFormat.Jpeg, ImageHelper.GetImageFormatByFileExt("JPEG"));
+            Assert.Equal(ImageFormat.Tiff, ImageHelper.GetImageFormatByFileExt("tif"));
+            Assert.Equal(ImageFormat.Png, ImageHelper.GetImageFormatByFileExt("xyz"));
+
+            string path = Path.Combine(FileTests.TempDir(), "saved.jpg");
+            using (var bmp = new Bitmap(30, 20))
+                ImageHelper.SaveAsJPEG(bmp, path, 50);
+            using (var saved = Image.FromFile(path))
+            {
+                Assert.Equal(ImageFormat.Jpeg, saved.RawFormat);
+                Assert.Equal(new Size(30, 20), saved.Size);
+            }
+        }
+
+        static bool Near(Color c, int r, int g, int b)
+        {
+            return Math.Abs(c.R - r) < 40 && Math.Abs(c.G - g) < 40 && Math.Abs(c.B - b) < 40;
+        }
+
+        [Fact]
+        public void J17_DrawImgWithPixelPoint_BottomRowFirst()
+        {
+            var values = new StringBuilder();
+            for (int i = 0; i < 256; i++)
+                values.Append(i < 128 ? "FFFF0000," : "FF0000FF,");
+            string dir = FileTests.TempDir() + Path.DirectorySeparatorChar;
+
+            string saved = ImageHelper.DrawImgWithPixelPoint(values.ToString(), 16, 16, dir, "pixels.jpg");
+
+            Assert.Equal(dir + "pixels.jpg", saved);
+            using (var bmp = new Bitmap(saved))
+            {
+                Assert.True(Near(bmp.GetPixel(8, 12), 255, 0, 0));
+                Assert.True(Near(bmp.GetPixel(8, 3), 0, 0, 255));
+            }
+        }
+
+        [Fact]
+        public void J17_DrawImgWithPixelPoint_BadValueIsLogged()
+        {
+            string dir = FileTests.TempDir() + Path.DirectorySeparatorChar;
+            string log = LogTests.DayLogPath();
+
+            ImageHelper.DrawImgWithPixelPoint("zz,", 1, 1, dir, "bad.jpg");
+
+            Assert.False(System.IO.File.Exists(dir + "bad.jpg"));
+            Assert.Contains("DrawImgWithPixelPoint", System.IO.File.ReadAllText(log));
         }
     }
 }
