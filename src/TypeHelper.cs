@@ -127,7 +127,7 @@ namespace BraraVik
 
         public static string GetString(DateTime? value, string format)
         {
-            return Convert.ToString(value);
+            return value.HasValue ? value.Value.ToString(format) : Convert.ToString(value);
         }
 
         public static bool? GetBool(string value)
@@ -228,7 +228,7 @@ namespace BraraVik
 
         public static string TryGetString(DateTime? value, string format)
         {
-            return Convert.ToString(value);
+            return value.HasValue ? value.Value.ToString(format) : Convert.ToString(value);
         }
 
         public static bool? TryGetBoolean(string value)

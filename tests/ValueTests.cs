@@ -33,6 +33,11 @@ namespace BraraVik.Tests
             Assert.Equal(5, TypeHelper.TryGetInt((object)5L));
             Assert.Throws<InvalidCastException>(() => TypeHelper.GetInt((object)5L));
             Assert.Null(TypeHelper.GetInt(DBNull.Value));
+            DateTime? date = new DateTime(2026, 12, 14, 8, 5, 0);
+            Assert.Equal("2026-12-14", TypeHelper.GetString(date, "yyyy-MM-dd"));
+            Assert.Equal("08:05", TypeHelper.TryGetString(date, "HH:mm"));
+            Assert.Equal("", TypeHelper.GetString((DateTime?)null, "yyyy-MM-dd"));
+            Assert.Equal("", TypeHelper.TryGetString((DateTime?)null, "yyyy-MM-dd"));
         }
 
         [Fact]
