@@ -19,6 +19,7 @@ namespace BraraVik.Tests
             Assert.NotEqual("secret 秘密", cipher);
             Assert.NotEqual(cipher, SecureConnectionHelper.symmEncrypt("secret 秘密", Entropy));
             Assert.Equal("secret 秘密", SecureConnectionHelper.symmDecrypt(cipher, Entropy));
+            Assert.Equal("short", SecureConnectionHelper.symmDecrypt(SecureConnectionHelper.symmEncrypt("short", "entropy"), "entropy"));
         }
 
         [Fact]

@@ -43,7 +43,9 @@ namespace BraraVik.Security
 
             int _count = 16640;
             byte[] buffer = new byte[_count];
-            int readByteCount = ds.Read(buffer, 0, _count);
+            int readByteCount = 0, read;
+            while (readByteCount < _count && (read = ds.Read(buffer, readByteCount, _count - readByteCount)) > 0)
+                readByteCount += read;
             ds.Close();
 
             return Encoding.Unicode.GetString(buffer, 0, readByteCount);

@@ -86,6 +86,7 @@ namespace BraraVik.Security
             //key and return it as an XML string.
             keys[0] = RSA.ToXmlString(false);
             keys[1] = RSA.ToXmlString(true);
+            RSA.Clear();
             return keys;
         }
 
@@ -104,6 +105,7 @@ namespace BraraVik.Security
             var RSA = new RSACryptoServiceProvider();
             RSA.FromXmlString(publicKey);
             var cipherBytes = RSAEncrypt(original_Text, RSA.ExportParameters(false), false);
+            RSA.Clear();
             var strData_STR = Convert.ToBase64String(cipherBytes, Base64FormattingOptions.InsertLineBreaks);
             return strData_STR;
         }
@@ -124,6 +126,7 @@ namespace BraraVik.Security
             var RSA = new RSACryptoServiceProvider();
             RSA.FromXmlString(privateKey);
             var cipherBytes = RSADecrypt(encrypted_Text, RSA.ExportParameters(true), false);
+            RSA.Clear();
             var ByteConverter = new UnicodeEncoding();
             var strData_STR = ByteConverter.GetString(cipherBytes);
             return strData_STR;
@@ -148,7 +151,9 @@ namespace BraraVik.Security
             //Encrypt the passed byte array and specify OAEP padding.  
             //OAEP padding is only available on Microsoft Windows XP or
             //later.  
-            return RSA.Encrypt(DataToEncrypt, DoOAEPPadding);
+            var result = RSA.Encrypt(DataToEncrypt, DoOAEPPadding);
+            RSA.Clear();
+            return result;
         }
 
         /// <summary>
@@ -170,7 +175,9 @@ namespace BraraVik.Security
             //Decrypt the passed byte array and specify OAEP padding.  
             //OAEP padding is only available on Microsoft Windows XP or
             //later.  
-            return RSA.Decrypt(DataToDecrypt, DoOAEPPadding);
+            var result = RSA.Decrypt(DataToDecrypt, DoOAEPPadding);
+            RSA.Clear();
+            return result;
         }
 
 

@@ -108,7 +108,7 @@ namespace BraraVik.Security
             string scharLwr = "abcdefghijklmnopqrstuvwxyz";
             string ccharInt = "01234567890";
             int chk2 = 3;
-            for (int s = 0; s < (scharLwr.Length - chk2); s++)
+            for (int s = 0; s <= (scharLwr.Length - chk2); s++)
             {
                 string chkpasswd = scharLwr.Substring(s, chk2);
                 char[] chkpasswdZAArr = chkpasswd.ToCharArray();
@@ -120,7 +120,7 @@ namespace BraraVik.Security
                 }
             }
 
-            for (int s = 0; s < (ccharInt.Length - chk2); s++)
+            for (int s = 0; s <= (ccharInt.Length - chk2); s++)
             {
                 string chkpasswd = ccharInt.Substring(s, chk2);
                 char[] chkpasswdZAArr = chkpasswd.ToCharArray();

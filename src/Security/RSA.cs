@@ -19,13 +19,17 @@ namespace BraraVik.Security
         public static string GetKeyFromContainer(string ContainerName)
         {
             RSACryptoServiceProvider rsa = GetRSAFromContainer(ContainerName);
-            return rsa.ToXmlString(true);
+            string key = rsa.ToXmlString(true);
+            rsa.Clear();
+            return key;
         }
 
         public static string GetPublicKeyFromContainer(string ContainerName)
         {
             RSACryptoServiceProvider rsa = GetRSAFromContainer(ContainerName);
-            return rsa.ToXmlString(false);
+            string key = rsa.ToXmlString(false);
+            rsa.Clear();
+            return key;
         }
 
         public static void DeleteKeyFromContainer(string ContainerName)
@@ -43,6 +47,7 @@ namespace BraraVik.Security
             RSACryptoServiceProvider RSA = new RSACryptoServiceProvider();
             RSA.FromXmlString(publicKey);//FromXmlString需要制定一个包含">PublicKey</></></>"的XML字符串
             byte[] cipherBytes = RSA.Encrypt(original_Text, false);
+            RSA.Clear();
             string strData_STR = Convert.ToBase64String(cipherBytes, Base64FormattingOptions.InsertLineBreaks);
             return strData_STR;
         }
@@ -53,6 +58,7 @@ namespace BraraVik.Security
             byte[] original_Text = ByteConverter.GetBytes(strData);
             RSACryptoServiceProvider RSA = GetRSAFromContainer(ContainerName);
             byte[] cipherBytes = RSA.Encrypt(original_Text, false);
+            RSA.Clear();
             string strData_STR = Convert.ToBase64String(cipherBytes, Base64FormattingOptions.InsertLineBreaks);
             return strData_STR;
         }
@@ -66,6 +72,7 @@ namespace BraraVik.Security
             //"<RSAKeyValue><Modulus></Modulus><Exponent></Exponent><P></P><Q></Q><DP></DP><DQ></DQ><InverseQ></InverseQ><D></D></RSAKeyValue>"
             //为参数
             byte[] cipherBytes = RSA.Decrypt(encrypted_Text, false);
+            RSA.Clear();
             UnicodeEncoding ByteConverter = new UnicodeEncoding();
             string strData_STR = ByteConverter.GetString(cipherBytes);
             return strData_STR;
@@ -76,6 +83,7 @@ namespace BraraVik.Security
             byte[] encrypted_Text = Convert.FromBase64String(strData);
             RSACryptoServiceProvider RSA = GetRSAFromContainer(ContainerName);
             byte[] cipherBytes = RSA.Decrypt(encrypted_Text, false);
+            RSA.Clear();
             UnicodeEncoding ByteConverter = new UnicodeEncoding();
             string strData_STR = ByteConverter.GetString(cipherBytes);
             return strData_STR;

@@ -15,7 +15,7 @@ namespace BraraVik.Security
             //iVBytes
             int iVBytesSize = symm.KeySize / 8; ;
             byte[] iVBytes = new byte[iVBytesSize];
-            Array.Copy(entropyBytes, iVBytes, iVBytesSize);
+            Array.Copy(entropyBytes, iVBytes, Math.Min(entropyBytes.Length, iVBytesSize));
 
             //Decryption
             SymmetricCryptographer symmCrypt = new SymmetricCryptographer(symm, iVBytes);
@@ -36,7 +36,7 @@ namespace BraraVik.Security
             //iVBytes
             int iVBytesSize = symm.KeySize / 8; ;
             byte[] iVBytes = new byte[iVBytesSize];
-            Array.Copy(entropyBytes, iVBytes, iVBytesSize);
+            Array.Copy(entropyBytes, iVBytes, Math.Min(entropyBytes.Length, iVBytesSize));
 
             //Encrypt the data and convert the result to a base 64 string to make it easy
             //to embed in XML.	
