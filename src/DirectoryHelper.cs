@@ -150,9 +150,9 @@ namespace BraraVik
                 return;
             }
 
-            // Any dot makes the path count as a file, so a folder name that contains a dot is
-            // reduced to its parent folder.
-            if (dir.IndexOf('.') > -1) //此处存在path是c:\d\cfg\notice_f3d77f82-b2ec-4af6-8f7a-4fe2f7758d98.zh-cn的情况，会导致无法识别
+            // A dot in the last name makes the path count as a file, so a last folder name that
+            // contains a dot is reduced to its parent folder.
+            if (Path.HasExtension(dir)) //此处存在path是c:\d\cfg\notice_f3d77f82-b2ec-4af6-8f7a-4fe2f7758d98.zh-cn的情况，会导致无法识别
             {
                 //将dir视为文件进行处理，取其所属的文件夹进行检索
                 dir = Path.GetDirectoryName(dir);

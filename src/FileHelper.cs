@@ -172,10 +172,8 @@ namespace BraraVik
         {
             try
             {
-                // The stream is not closed if Write throws.
-                FileStream fs = System.IO.File.Open(path, FileMode.Create);
-                fs.Write(byteArray, 0, byteArray.Length);
-                fs.Close();
+                using (FileStream fs = System.IO.File.Open(path, FileMode.Create))
+                    fs.Write(byteArray, 0, byteArray.Length);
                 return true;
             }
             catch (Exception)

@@ -21,11 +21,13 @@ namespace BraraVik
             message.Subject = subject; //邮件主题 
             message.Body = strHtml; //邮件主体
 
-            SmtpClient smtp = new SmtpClient(host, port);
-
-            smtp.Credentials = new NetworkCredential(username, password);  //账户 
-            smtp.EnableSsl = enableSsl;  //SSL加密连接，有些SMTP服务需要设置此项
-            smtp.Send(message);  //现在发送电子邮件
+            using (message)
+            using (SmtpClient smtp = new SmtpClient(host, port))
+            {
+                smtp.Credentials = new NetworkCredential(username, password);  //账户 
+                smtp.EnableSsl = enableSsl;  //SSL加密连接，有些SMTP服务需要设置此项
+                smtp.Send(message);  //现在发送电子邮件
+            }
         }
 
         public static void SendByBcc(string from, string displayName, string to, DataTable bcc, string subject, string host, int port, string username, string password, string strHtml, bool enableSsl)
@@ -57,11 +59,13 @@ namespace BraraVik
             message.Subject = subject; //邮件主题 
             message.Body = strHtml; //邮件主体
 
-            SmtpClient smtp = new SmtpClient(host, port);
-
-            smtp.Credentials = new NetworkCredential(username, password);  //账户 
-            smtp.EnableSsl = enableSsl;  //SSL加密连接，有些SMTP服务需要设置此项
-            smtp.Send(message);  //现在发送电子邮件
+            using (message)
+            using (SmtpClient smtp = new SmtpClient(host, port))
+            {
+                smtp.Credentials = new NetworkCredential(username, password);  //账户 
+                smtp.EnableSsl = enableSsl;  //SSL加密连接，有些SMTP服务需要设置此项
+                smtp.Send(message);  //现在发送电子邮件
+            }
         }
     }
 }

@@ -28,7 +28,7 @@ namespace BraraVik
             msg.IsBodyHtml = true;
             msg.Body = string.Format(content.Body.Data, userName, password);
             msg.Subject = string.Format(content.Subject, userName, password);
-            client.Timeout = 3;
+            client.Timeout = 3000;
             client.Send(msg);
         }
 

@@ -45,28 +45,24 @@ namespace BraraVik
                     MemoryStream msResult = new MemoryStream();
                     while (true)
                     {
-                        // Read returns 0 at end of stream, never -1.
+                        // Read returns 0 at end of stream.
                         int rsize = stream.Read(buffer, 0, buffer.Length);
 
-                        if (rsize == -1)
+                        if (rsize <= 0)
                         {
                             break;
                         }
 
                         msResult.Write(buffer, 0, rsize);
 
-                        // A short read ends the loop. A reply that arrives in several packets can
-                        // be cut off.
-                        if (rsize < buffer.Length)
-                        {
-                            break;
-                        }
-
-                        // A full buffer ending in CRLFCRLF ends the reply.
-                        if (buffer[buffer.Length - 4] == '\r'
-                            && buffer[buffer.Length - 3] == '\n'
-                            && buffer[buffer.Length - 2] == '\r'
-                            && buffer[buffer.Length - 1] == '\n')
+                        // The reply may come in several reads; CRLFCRLF at its end ends it.
+                        byte[] reply = msResult.GetBuffer();
+                        long end = msResult.Length;
+                        if (end >= 4
+                            && reply[end - 4] == '\r'
+                            && reply[end - 3] == '\n'
+                            && reply[end - 2] == '\r'
+                            && reply[end - 1] == '\n')
                         {
                             ////遇到2个回车换行后退出循环
                             break;

@@ -60,8 +60,9 @@ namespace BraraVik
                     }
                 }
 
-                // The reader and writer are never disposed, so the output may not be flushed here.
-                transform.Transform(xsrc, arg, xdest);
+                using (xsrc)
+                using (xdest)
+                    transform.Transform(xsrc, arg, xdest);
             }
         }
     }

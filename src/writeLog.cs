@@ -22,6 +22,7 @@ namespace BraraVik
             StreamWriter sr;
             try
             {
+                Directory.CreateDirectory(directoryPath);
                 if (System.IO.File.Exists(filePath))
                 {
                     sr = System.IO.File.AppendText(filePath);
@@ -30,7 +31,7 @@ namespace BraraVik
                 }
                 else
                 {
-                    FileStream fs = System.IO.File.Create(filePath);
+                    FileStream fs = System.IO.File.Open(filePath, FileMode.OpenOrCreate);
                     fs.Close();
 
                     sr = System.IO.File.AppendText(filePath);
@@ -53,7 +54,7 @@ namespace BraraVik
                 }
                 else
                 {
-                    FileStream fs = System.IO.File.Create(filePath2);
+                    FileStream fs = System.IO.File.Open(filePath2, FileMode.OpenOrCreate);
                     fs.Close();
 
                     sr = System.IO.File.AppendText(filePath2);

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace BraraVik.Tests
 {
+    [Collection("DayLogs")]
     public class DrawingTests
     {
         static ImageTextModel TextModel(bool isMouseOver)

@@ -90,6 +90,8 @@ namespace BraraVik.Tests
             string dir = TempDir();
             DirectoryHelper.CreateDir(Path.Combine(dir, "sub", "file.txt"));
             DirectoryHelper.CreateDir(Path.Combine(dir, "other"));
+            DirectoryHelper.CreateDir(Path.Combine(dir, "v1.2", "deep"));
+            Assert.True(Directory.Exists(Path.Combine(dir, "v1.2", "deep")));
             Assert.True(Directory.Exists(Path.Combine(dir, "sub")));
             Assert.False(Directory.Exists(Path.Combine(dir, "sub", "file.txt")));
             Assert.True(Directory.Exists(Path.Combine(dir, "other")));

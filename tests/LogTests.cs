@@ -4,22 +4,27 @@ using Xunit;
 
 namespace BraraVik.Tests
 {
+    /// <summary>
+    /// The tests that write or read the logName folder run one at a time.
+    /// </summary>
+    [Collection("DayLogs")]
     public class LogTests
     {
         /// <summary>
-        /// The day's file of writeLog: the test makes the logName folder, as a deploying application would.
+        /// The day's file of writeLog, in the logName folder of App.config.
         /// </summary>
         public static string DayLogPath()
         {
-            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs");
-            Directory.CreateDirectory(dir);
-            return Path.Combine(dir, DateTime.Now.ToString("yyyyMMdd") + ".txt");
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DayLogs", DateTime.Now.ToString("yyyyMMdd") + ".txt");
         }
 
         [Fact]
         public void J34_WriteLogMsg_AppendsToTheDayFile()
         {
             string path = DayLogPath();
+            // writeLog makes the folder when there is none.
+            if (Directory.Exists(Path.GetDirectoryName(path)))
+                Directory.Delete(Path.GetDirectoryName(path), true);
             string first = "first " + Guid.NewGuid();
             string second = "second " + Guid.NewGuid();
 

@@ -125,6 +125,7 @@ namespace BraraVik.Tests
             Assert.False(SendMail2.SendMailR(client, message));
             Assert.Throws<SmtpException>(() => SendMail2.SendMail(client, message));
             Assert.Throws<FormatException>(() => SendMail2.MailMessage2("from@example.com", "f", "not an address", "s", "b"));
+            Assert.Equal(2, SendMail2.MailMessage2("from@example.com", "f", "a@example.com;;b@example.com;", "s", "b").To.Count);
         }
 
         [Fact]

@@ -32,7 +32,10 @@ namespace BraraVik.Tests
                         received.Write(buffer, 0, stream.Read(buffer, 0, buffer.Length));
                     request = Encoding.Unicode.GetString(received.ToArray());
                     byte[] reply = Encoding.Unicode.GetBytes("回答 " + request.Trim());
-                    stream.Write(reply, 0, reply.Length);
+                    // The reply comes in two writes, apart in time.
+                    stream.Write(reply, 0, 4);
+                    Thread.Sleep(300);
+                    stream.Write(reply, 4, reply.Length - 4);
                 }
             });
             server.Start();

@@ -122,6 +122,11 @@ namespace BraraVik.Tests
 
             Assert.Equal(new[] { "Hello A", "Hello B" }, Titles(Path.Combine(dir, "one.out")));
             Assert.Equal(new[] { "Hello C" }, Titles(Path.Combine(dir, "two.out")));
+            // Reader and writer are closed: Mono refuses an exclusive open of a file still open.
+            using (System.IO.File.Open(Path.Combine(dir, "two.xml"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            using (System.IO.File.Open(Path.Combine(dir, "two.out"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+            }
         }
 
         [Fact]

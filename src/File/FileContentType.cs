@@ -12,7 +12,7 @@ namespace BraraVik.File
             string extention = filename.Substring(filename.LastIndexOf(".") + 1);
 
             string type = "image/jpeg";
-            switch (extention)
+            switch (extention.ToLower())
             {
                 case "jpg": type = "image/jpeg"; break;
                 case "jpeg": type = "image/jpeg"; break;

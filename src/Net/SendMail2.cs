@@ -60,7 +60,7 @@ namespace BraraVik.Net
             MailAddress senderAddress = new MailAddress(strSendAddress, strSendDisplayName);
             MailMessage message = new MailMessage();
             message.From = senderAddress;
-            string[] strReceiveAddress = strRecieveAddress.Split(',', ';');
+            string[] strReceiveAddress = strRecieveAddress.Split(new char[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string address in strReceiveAddress)
             {
                 MailAddress recAddress = new MailAddress(address);
@@ -173,7 +173,7 @@ namespace BraraVik.Net
                 MailAddress(FromMail, FromName);
             MailAddress toAddress = new MailAddress(ToMail, ToName);
 
-            SmtpClient smtp = new SmtpClient
+            using (SmtpClient smtp = new SmtpClient
             {
                 Host = Host,
                 Port = Port,
@@ -182,7 +182,7 @@ namespace BraraVik.Net
                 Credentials = new NetworkCredential(fromAddress.Address,
                     fromPassword),
                 Timeout = 20000
-            };
+            })
             using (var message = new MailMessage(fromAddress, toAddress)
             {
                 Subject = subject,
