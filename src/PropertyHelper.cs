@@ -76,7 +76,7 @@ namespace BraraVik
                 // The sub-object is passed on as it is, so a null intermediate value makes the
                 // next call throw on GetType.
                 object subObj = pInfo.GetValue(obj, null);
-                SetProperty(subObj, propertyArr[1], value);
+                SetProperty(subObj, propertyArr[1], value, isSetNull);
             }
             else//说明是值类型
             {
@@ -101,10 +101,10 @@ namespace BraraVik
                         if (string.IsNullOrEmpty(value))
                             newValue = null;
                         else
-                            newValue = valueType.GetMethod("Parse", new Type[] { typeof(string) }).Invoke(null, new object[] { value });
+                            newValue = valueType.IsEnum ? Enum.Parse(valueType, value) : valueType.GetMethod("Parse", new Type[] { typeof(string) }).Invoke(null, new object[] { value });
                     }
                     else
-                        newValue = valueType.GetMethod("Parse", new Type[] { typeof(string) }).Invoke(null, new object[] { value });
+                        newValue = valueType.IsEnum ? Enum.Parse(valueType, value) : valueType.GetMethod("Parse", new Type[] { typeof(string) }).Invoke(null, new object[] { value });
 
                 }
                 else if (pType.IsArray)//如果是数组
@@ -306,7 +306,8 @@ namespace BraraVik
             if (pInfo.PropertyType.IsArray)
             {
                 //数组类型
-                T[] o = (T[])pInfo.GetValue(_object, null);
+                object value = pInfo.GetValue(_object, null);
+                T[] o = value as T[] ?? ((IEnumerable)value)?.Cast<T>().ToArray();
                 return o;
             }
             else
@@ -355,7 +356,9 @@ namespace BraraVik
             Type type = obj.GetType();
             PropertyInfo pInfo = type.GetProperty(propertyName);
 
-            pInfo.SetValue(obj, values, null);
+            Array arr = Array.CreateInstance(pInfo.PropertyType.GetElementType(), values.Length);
+            Array.Copy(values, arr, values.Length);
+            pInfo.SetValue(obj, arr, null);
         }
 
 
@@ -398,10 +401,10 @@ namespace BraraVik
             foreach (PropertyInfo p in pInfos)
             {
                 string pTypeName = p.PropertyType.Name;
-                object pValue = p.GetValue(o, null);
+                object pValue = o == null ? null : p.GetValue(o, null);
                 if (p.PropertyType.IsArray)
                 {
-                    IEnumerable arr = pValue as IEnumerable;
+                    IEnumerable arr = pValue as IEnumerable ?? new object[0];
                     Console.WriteLine(pad + p.Name);
 
                     int i = 0;
@@ -420,7 +423,7 @@ namespace BraraVik
                 }
                 else if (p.PropertyType.IsGenericType)
                 {
-                    IEnumerable arr = pValue as IEnumerable;
+                    IEnumerable arr = pValue as IEnumerable ?? new object[0];
                     Console.WriteLine(p.Name + "");
 
                     int i = 0;
@@ -439,8 +442,8 @@ namespace BraraVik
                 }
                 else
                 {
-                    // Only String and Int32 values are printed. Any other property type is walked
-                    // as a nested object.
+                    // Only String and Int32 values are printed. A nested object of a class is walked
+                    // one level deeper.
                     switch (pTypeName)
                     {
                         case "String":
@@ -449,7 +452,8 @@ namespace BraraVik
                             break;
                         default:
                             Console.WriteLine(pad + p.Name);
-                            TestAllProperty(p.PropertyType, pValue);
+                            if (pValue != null && !p.PropertyType.IsValueType)
+                                TestAllProperty(p.PropertyType, pValue, inden);
                             break;
                     }
                 }

@@ -91,8 +91,8 @@ namespace BraraVik
         private static int GetRandomSeed()
         {
             byte[] bytes = new byte[4];
-            RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
-            rng.GetBytes(bytes);
+            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+                rng.GetBytes(bytes);
             return BitConverter.ToInt32(bytes, 0);
         }
     }

@@ -97,7 +97,7 @@ namespace BraraVik
         static void RemoveString(StringBuilder s, string subfix)
         {
             // Removes characters from the end until their width reaches three, so the suffix takes
-            // no more width than was freed.
+            // no more width than was freed, or until none is left.
             int length = subfix.Length;//三个点
             int len = 0;
             for (int i = 1; i <= length; i++)
@@ -112,7 +112,7 @@ namespace BraraVik
                     len = len + 1;
                 }
                 s.Remove(s.Length - 1, 1);
-                if (len >= length)
+                if (len >= length || s.Length == 0)
                 {
                     s.Append(subfix);
                     return;
@@ -191,10 +191,13 @@ namespace BraraVik
             // The first pass only counts the inflated bytes so the buffer can be sized exactly.
             // The stream is then rebuilt, because a DeflateStream cannot be rewound.
             int len = StreamLength(stre);
+            stre.Dispose();
             s = new MemoryStream(stream);
             stre = new DeflateStream(s, CompressionMode.Decompress);
             Byte[] buff = new Byte[len];
-            stre.Read(buff, 0, len);
+            int read, offset = 0;
+            while (offset < len && (read = stre.Read(buff, offset, len - offset)) > 0)
+                offset += read;
             string res = Encoding.UTF8.GetString(buff);
             stre.Close();
             stre.Dispose();

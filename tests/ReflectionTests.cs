@@ -10,6 +10,7 @@ namespace BraraVik.Tests
         public class Inner
         {
             public string Name { get; set; }
+            public int Count { get; set; }
         }
 
         public class Sample
@@ -22,6 +23,8 @@ namespace BraraVik.Tests
             public DateTime When { get; set; }
             public object[] Items { get; set; }
             public Inner Inner { get; set; }
+            public DayOfWeek Day { get; set; }
+            public DayOfWeek? MaybeDay { get; set; }
             public string ReadOnly { get { return "r"; } }
 
             public string Echo(string s) { return "s:" + s; }
@@ -46,21 +49,27 @@ namespace BraraVik.Tests
             PropertyHelper.SetProperty(s, "List", "4,,5");
             PropertyHelper.SetProperty(s, "Maybe", "");
             PropertyHelper.SetProperty(s, "ReadOnly", "ignored");
+            PropertyHelper.SetProperty(s, "Day", "Friday");
+            PropertyHelper.SetProperty(s, "MaybeDay", "Monday");
 
             Assert.Equal("x", s.Inner.Name);
             Assert.Equal(42, s.Count);
             Assert.Equal(new[] { 1, 2, 3 }, s.Numbers);
             Assert.Equal(new List<int> { 4, 5 }, s.List);
             Assert.Null(s.Maybe);
+            Assert.Equal(DayOfWeek.Friday, s.Day);
+            Assert.Equal(DayOfWeek.Monday, s.MaybeDay);
             Assert.Throws<ArgumentException>(() => PropertyHelper.SetProperty(s, "Missing", "1"));
         }
 
         [Fact]
         public void J3_SetProperty_WithoutSetNull_KeepsValueTypes()
         {
-            var s = new Sample { Count = 9 };
+            var s = new Sample { Count = 9, Inner = new Inner { Count = 7 } };
             PropertyHelper.SetProperty(s, "Count", "", false);
+            PropertyHelper.SetProperty(s, "Inner.Count", "", false);
             Assert.Equal(9, s.Count);
+            Assert.Equal(7, s.Inner.Count);
         }
 
         [Fact]
@@ -72,6 +81,7 @@ namespace BraraVik.Tests
             PropertyHelper.CopyObjectValues(s, t);
             PropertyHelper.SetProperty(s, "Name,ReadOnly", (object)"both");
             PropertyHelper.SetArrayValue(s, "Items", 1, "a");
+            PropertyHelper.SetArrayValue(s, "Numbers", 4, 5);
 
             Assert.Equal("n", t.name);
             Assert.Equal(2, t.COUNT);
@@ -80,6 +90,8 @@ namespace BraraVik.Tests
             Assert.Equal("2020-01-02", PropertyHelper.GetString(s, "When", "yyyy-MM-dd"));
             Assert.Equal("2", PropertyHelper.GetString(s, "Count"));
             Assert.Equal(new object[] { 1, "a" }, PropertyHelper.GetArrayValue(s, "Items"));
+            Assert.Equal(new[] { 4, 5 }, s.Numbers);
+            Assert.Equal(new object[] { 4, 5 }, PropertyHelper.GetArrayValue(s, "Numbers"));
             Assert.Equal(new[] { "both" }, PropertyHelper.GetArrayValue<string>(s, "Name"));
             Assert.Null(PropertyHelper.GetArrayValue<string>(s, "Inner"));
             Assert.Throws<ArgumentException>(() => PropertyHelper.GetProperty(s, "Missing"));
@@ -113,6 +125,9 @@ namespace BraraVik.Tests
             try
             {
                 ReflectionHelper.TestAll(s);
+                // A date, a null array, list and nullable, and a nested object one level deeper.
+                PropertyHelper.TestAllProperty(new Sample { Name = "outer", Inner = new Inner { Name = "nested" } });
+                PropertyHelper.TestAllProperty(typeof(Sample));
             }
             finally
             {
@@ -123,6 +138,8 @@ namespace BraraVik.Tests
             Assert.Contains("Invoke Method get_Name start", text);
             Assert.Contains("Invoke Method ToString end", text);
             Assert.Contains("    Name:shown", text);
+            Assert.Contains("    Name:outer", text);
+            Assert.Contains("        Name:nested", text);
         }
     }
 }

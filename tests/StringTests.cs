@@ -21,6 +21,8 @@ namespace BraraVik.Tests
             Assert.Equal("...", StringHelper.GetMinString("中文字", 5));
             Assert.Equal("abcdef", StringHelper.GetMinString("abcdef", 6));
             Assert.Equal("中文", StringHelper.GetMinString("中文", 4));
+            // Less than three wide kept: all of it gives way to "...".
+            Assert.Equal("...", StringHelper.GetMinString("abc", 2));
         }
 
         [Fact]
