@@ -69,14 +69,14 @@ namespace BraraVik.Tests
             }
         }
 
-        static MemoryStream WhitePicture(int width, int height)
+        static MemoryStream WhitePicture(int width, int height, ImageFormat format = null)
         {
             var stream = new MemoryStream();
             using (var bmp = new Bitmap(width, height))
             {
                 using (var g = Graphics.FromImage(bmp))
                     g.Clear(Color.White);
-                bmp.Save(stream, ImageFormat.Png);
+                bmp.Save(stream, format ?? ImageFormat.Png);
             }
             stream.Position = 0;
             return stream;
@@ -141,6 +141,27 @@ namespace BraraVik.Tests
             foreach (string path in new[] { none, large })
                 using (var bmp = new Bitmap(path))
                     Assert.False(HasPixel(bmp, c => !IsWhite(c)));
+        }
+
+        [Fact]
+        public void J18_Watermarks_OnAGif()
+        {
+            string dir = FileTests.TempDir();
+            string pic = Path.Combine(dir, "signed.gif");
+            string text = Path.Combine(dir, "text.gif");
+
+            ImageHelper.AddImageSignPic(WhitePicture(200, 200, ImageFormat.Gif), pic, RedPicture(dir, 20),
+                ImageHelper.WatermarkPosition.RightBottom, 0, 90, 10);
+            ImageHelper.AddImageSignText(WhitePicture(200, 200, ImageFormat.Gif), text, "WWW",
+                ImageHelper.WatermarkPosition.Center, 0, 90, "DejaVu Sans", 30);
+
+            using (var bmp = new Bitmap(pic))
+            {
+                Assert.Equal(ImageFormat.Gif, bmp.RawFormat);
+                Assert.True(IsRed(bmp.GetPixel(188, 188)));
+            }
+            using (var bmp = new Bitmap(text))
+                Assert.True(HasPixel(bmp, c => !IsWhite(c)));
         }
 
         [Fact]

@@ -220,6 +220,8 @@ namespace BraraVik.Drawing
             g.DrawImage(originalImage, new Rectangle(0, 0, towidth, toheight),
                                                 new Rectangle(tox, toy, owidth, oheight),
                                                  GraphicsUnit.Pixel);
+            g.Dispose();
+            originalImage.Dispose();
             return towork;
         }
 
@@ -325,6 +327,7 @@ namespace BraraVik.Drawing
             {
                 //1. write err in local log file
                 writeLog.writeLogMsg(string.Format("时间：{0}； 文件路径：{1}； 方法名称：{2}； 错误信息：{3}；", string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now), writeLog.GetMethodLocateFileName(), writeLog.GetMethodName(), ex));
+                return null;
             }
             return saveUrl + fileName;
         }
@@ -343,10 +346,14 @@ namespace BraraVik.Drawing
         public static void AddImageSignPic(Stream inputSteam, string strSaveFilePath, string strWatermrkFilePath, System.Enum watermarkPosition, int comprssStatus, int compressQuality, int watermarkTransparency)
         {
             System.Drawing.Image img = System.Drawing.Image.FromStream(inputSteam);
+            ImageFormat format = img.RawFormat;
 
            
             if (watermarkPosition.ToString() != "None")
             {
+                // No Graphics draws on an indexed picture such as a GIF: it is drawn on as a copy.
+                if ((img.PixelFormat & PixelFormat.Indexed) != 0)
+                    using (System.Drawing.Image indexed = img) img = new Bitmap(indexed);
 
                 Graphics g = Graphics.FromImage(img);
                 g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
@@ -356,7 +363,10 @@ namespace BraraVik.Drawing
 
                 if (watermark.Height >= img.Height || watermark.Width >= img.Width)
                 {
-                    img.Save(strSaveFilePath);
+                    img.Save(strSaveFilePath, format);
+                    g.Dispose();
+                    watermark.Dispose();
+                    img.Dispose();
                     return;
                  }
 
@@ -479,7 +489,7 @@ namespace BraraVik.Drawing
             }
             else //生成的图片质量不压缩
             {
-                img.Save(strSaveFilePath);
+                img.Save(strSaveFilePath, format);
             }
             img.Dispose();
         }
@@ -501,9 +511,14 @@ namespace BraraVik.Drawing
 
 
             System.Drawing.Image img = System.Drawing.Image.FromStream(inputSteam);
+            ImageFormat format = img.RawFormat;
 
             if (!String.IsNullOrEmpty(strWatermarkText))
             {
+                // No Graphics draws on an indexed picture such as a GIF: it is drawn on as a copy.
+                if ((img.PixelFormat & PixelFormat.Indexed) != 0)
+                    using (System.Drawing.Image indexed = img) img = new Bitmap(indexed);
+
                 Graphics g = Graphics.FromImage(img);
                 System.Drawing.Text.InstalledFontCollection font = new System.Drawing.Text.InstalledFontCollection();
                 bool isExistFontName = false;
@@ -569,9 +584,11 @@ namespace BraraVik.Drawing
                         ypos = ((float)img.Height * (float).99) - crSize.Height;
                         break;
                 }
-                g.DrawString(strWatermarkText, drawFont, new System.Drawing.SolidBrush(System.Drawing.Color.White), xpos + 1, ypos + 1);
-                g.DrawString(strWatermarkText, drawFont, new System.Drawing.SolidBrush(System.Drawing.Color.Black), xpos, ypos);
+                g.DrawString(strWatermarkText, drawFont, System.Drawing.Brushes.White, xpos + 1, ypos + 1);
+                g.DrawString(strWatermarkText, drawFont, System.Drawing.Brushes.Black, xpos, ypos);
                 g.Dispose();
+                drawFont.Dispose();
+                font.Dispose();
 
 
             }
@@ -606,7 +623,7 @@ namespace BraraVik.Drawing
             }
             else //生成的图片质量不压缩
             {
-                img.Save(strSaveFilePath);
+                img.Save(strSaveFilePath, format);
             }
             img.Dispose();
          }
