@@ -22,7 +22,6 @@ namespace BraraVik
             StreamWriter sr;
             try
             {
-                Directory.CreateDirectory(directoryPath);
                 if (System.IO.File.Exists(filePath))
                 {
                     sr = System.IO.File.AppendText(filePath);
@@ -31,6 +30,7 @@ namespace BraraVik
                 }
                 else
                 {
+                    Directory.CreateDirectory(directoryPath);
                     FileStream fs = System.IO.File.Open(filePath, FileMode.OpenOrCreate);
                     fs.Close();
 
