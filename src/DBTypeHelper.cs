@@ -44,7 +44,7 @@ namespace BraraVik
             {
                 return dv;
             }
-            return o.ToString();
+            return o;
         }
 
         #endregion

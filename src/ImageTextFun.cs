@@ -161,7 +161,7 @@ namespace BraraVik
                 style |= FontStyle.Bold;
             }
             // The font size is eight times model.FontSize, so FontSize 10 gives a 80-unit font.
-            Font myFont = new Font(model.FontFamily, model.FontSize * 8 / 1, style);
+            Font myFont = new Font(model.FontFamily, model.FontSize * 8, style);
 
             DictFont[key] = myFont;
 

@@ -113,8 +113,7 @@ namespace BraraVik
                         return;
                     // The value is comma separated, so "1,2,3" builds an array of length 3.
                     string[] valueArr = value.Split(new char[] { ',' });
-                    object tempValue = new object();
-                    tempValue = pType.InvokeMember("Set", BindingFlags.CreateInstance, null, tempValue, new object[] { valueArr.Length });
+                    object tempValue = pType.InvokeMember("Set", BindingFlags.CreateInstance, null, null, new object[] { valueArr.Length });
                     for (int i = 0; i < valueArr.Length; i++)
                     {
                         // The element type name is the array type name with "[]" removed, for
@@ -211,7 +210,7 @@ namespace BraraVik
         /// <returns>错误时返回null</returns>
         public static object GetProperty(object obj, string propertyName)
         {
-            object result = (object)null;
+            object result = null;
 
             Type type = obj.GetType();
             PropertyInfo pInfo = type.GetProperty(propertyName);
@@ -223,8 +222,6 @@ namespace BraraVik
             {
                 return null;
             }
-
-            Type valueType = pInfo.PropertyType;
 
             result = pInfo.GetValue(obj, null);
             return result;

@@ -18,7 +18,7 @@ namespace BraraVik
         {
             // Null, empty and the literal "undefined" return null. Other text goes to T.Parse with
             // the current culture, and a failure throws TargetInvocationException.
-            T? result = (T?)null;
+            T? result = null;
 
             if (string.IsNullOrEmpty(value) || value == "undefined")
                 return result;
@@ -35,7 +35,7 @@ namespace BraraVik
         /// </summary>
         public static T? TryGetValueFromStr<T>(string value) where T : struct
         {
-            T? result = (T?)null;
+            T? result = null;
 
             // Any text that TryParse rejects, "undefined" included, returns null instead of
             // throwing.
@@ -66,13 +66,13 @@ namespace BraraVik
             // DBNull and null give null. Any other value is unboxed, so its type must be exactly
             // T: a boxed long passed to GetInt throws InvalidCastException.
             if (value is DBNull)
-                return (T?)null;
+                return null;
             else return (T?)value;
         }
         public static T? TryGetValueFromObj<T>(object value) where T : struct
         {
             if (value is DBNull)
-                return (T?)null;
+                return null;
             else if (value == null)
                 return null;
             else

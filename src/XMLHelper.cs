@@ -148,7 +148,6 @@ namespace BraraVik
         public static void Serialize(string filePath, object obj)
         {
             Type t = obj.GetType();
-            XmlSerializer xml = new XmlSerializer(t);
             MemoryStream stream = new MemoryStream();
             FileStream fileStrem = null;
             try

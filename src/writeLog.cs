@@ -39,7 +39,7 @@ namespace BraraVik
                     sr.Close();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 string directoryPath2 = AppDomain.CurrentDomain.BaseDirectory + LogName + "\\";
 

@@ -1,4 +1,3 @@
-using System.Drawing;
 using System;
 using System.Text;
 using System.Drawing;

@@ -64,7 +64,7 @@ namespace BraraVik.Net
             foreach (string address in strReceiveAddress)
             {
                 MailAddress recAddress = new MailAddress(address);
-                message.To.Add(address);
+                message.To.Add(recAddress);
             }
             message.Subject = strSubject;
             message.SubjectEncoding = Encoding.GetEncoding("utf-8");

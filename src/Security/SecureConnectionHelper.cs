@@ -13,7 +13,7 @@ namespace BraraVik.Security
             byte[] entropyBytes = System.Text.Encoding.UTF8.GetBytes(applicationEntropy);
 
             //iVBytes
-            int iVBytesSize = symm.KeySize / 8; ;
+            int iVBytesSize = symm.KeySize / 8;
             byte[] iVBytes = new byte[iVBytesSize];
             Array.Copy(entropyBytes, iVBytes, Math.Min(entropyBytes.Length, iVBytesSize));
 
@@ -34,7 +34,7 @@ namespace BraraVik.Security
             byte[] entropyBytes = System.Text.Encoding.UTF8.GetBytes(applicationEntropy);
             
             //iVBytes
-            int iVBytesSize = symm.KeySize / 8; ;
+            int iVBytesSize = symm.KeySize / 8;
             byte[] iVBytes = new byte[iVBytesSize];
             Array.Copy(entropyBytes, iVBytes, Math.Min(entropyBytes.Length, iVBytesSize));
 
