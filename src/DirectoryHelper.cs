@@ -50,17 +50,17 @@ namespace BraraVik
                 GetFiles(dir, pre, ext, pathList, searchOption);
                 foreach (var item in pathList.ToArray())
                 {
-                    bool tag = false;
+                    bool excluded = false;
                     foreach (var fltr in filterList)
                     {
                         if (item.Contains(fltr))
                         {
-                            tag = true;
+                            excluded = true;
                             break;
                         }
                     }
 
-                    if (tag)
+                    if (excluded)
                     {
                         continue;
                     }

@@ -130,14 +130,14 @@ namespace BraraVik
                 string filepath = fi.FullName;
                 dt.Rows.Add(fileName, fileLength, fileType, lastWriteTime, filepath);
             }
-            foreach (DirectoryInfo fi in dirName.GetDirectories("*"))
+            foreach (DirectoryInfo di in dirName.GetDirectories("*"))
             {
-                string fileName = fi.Name;
+                string fileName = di.Name;
                 // For a folder, the length column holds the count of files directly inside it.
-                string fileLength = fi.GetFiles("*").Length.ToString() + "个文件";
+                string fileLength = di.GetFiles("*").Length.ToString() + "个文件";
                 string fileType = "文件夹";
-                string lastWriteTime = fi.LastWriteTime.ToString();
-                string filepath = fi.FullName;
+                string lastWriteTime = di.LastWriteTime.ToString();
+                string filepath = di.FullName;
                 dt.Rows.Add(fileName, fileLength, fileType, lastWriteTime, filepath);
             }
             return dt;

@@ -21,11 +21,11 @@ namespace BraraVik
         /// One lock guards the shared measuring Graphics, the caches and GDI+ drawing for every
         /// DrawTextImage call.
         /// </summary>
-        private static object lookroot = new object();
+        private static object lockRoot = new object();
         private static Graphics _TestGraphics = null;
         /// <summary>
         /// This is a lazily created 1x1 Graphics used only to measure text. It is shared and kept
-        /// for the process lifetime, so use it only under lookroot.
+        /// for the process lifetime, so use it only under lockRoot.
         /// </summary>
         public static Graphics TestGraphics
         {
@@ -41,7 +41,7 @@ namespace BraraVik
         }
         public static void DrawTextImage(ImageTextModel model, System.IO.Stream stream)
         {
-            lock (lookroot)
+            lock (lockRoot)
             {
                 StringFormat sf = GetStringFormat(model);
                 Font ft = GetFont(model);
@@ -85,15 +85,15 @@ namespace BraraVik
                 // drawn on top.
                 if (model.IsMouseOver)
                 {
-                    Rectangle rec4 = new Rectangle(dis, 0, fontWidth, fontHeight);
-                    Rectangle rec3 = new Rectangle(dis * 2, dis, fontWidth, fontHeight);
-                    Rectangle rec1 = new Rectangle(dis, dis * 2, fontWidth, fontHeight);
-                    Rectangle rec2 = new Rectangle(0, dis, fontWidth, fontHeight);
+                    Rectangle recUp = new Rectangle(dis, 0, fontWidth, fontHeight);
+                    Rectangle recRight = new Rectangle(dis * 2, dis, fontWidth, fontHeight);
+                    Rectangle recDown = new Rectangle(dis, dis * 2, fontWidth, fontHeight);
+                    Rectangle recLeft = new Rectangle(0, dis, fontWidth, fontHeight);
 
-                    g.DrawString(model.Text, ft, br2, rec4, sf);
-                    g.DrawString(model.Text, ft, br2, rec2, sf);
-                    g.DrawString(model.Text, ft, br2, rec3, sf);
-                    g.DrawString(model.Text, ft, br2, rec1, sf);
+                    g.DrawString(model.Text, ft, br2, recUp, sf);
+                    g.DrawString(model.Text, ft, br2, recLeft, sf);
+                    g.DrawString(model.Text, ft, br2, recRight, sf);
+                    g.DrawString(model.Text, ft, br2, recDown, sf);
                     g.DrawString(model.Text, ft, br, rec, sf);
                     g.DrawString(model.Text, ft, br, rec, sf);
                     g.DrawString(model.Text, ft, br, rec, sf);

@@ -240,13 +240,13 @@ namespace BraraVik
         /// </summary>
         public static string GetString(object obj, string propertyName, string format)
         {
-            object obj2 = GetProperty(obj, propertyName);
+            object propertyValue = GetProperty(obj, propertyName);
             string result = null;
             // A boxed DateTime matches DateTime?. A null value matches neither branch and falls to
             // TypeHelper.GetString, which returns an empty string.
-            if (obj2 is DateTime?)
+            if (propertyValue is DateTime?)
             {
-                DateTime? value = (DateTime?)obj2;
+                DateTime? value = (DateTime?)propertyValue;
                 if (value.HasValue)
                 {
                     if (string.IsNullOrEmpty(format))
@@ -255,20 +255,20 @@ namespace BraraVik
                         result = value.Value.ToString(format);
                 }
             }
-            else if (obj2 is decimal?)
+            else if (propertyValue is decimal?)
             {
-                decimal? value2 = (decimal?)obj2;
-                if (value2.HasValue)
+                decimal? value = (decimal?)propertyValue;
+                if (value.HasValue)
                 {
                     if (string.IsNullOrEmpty(format))
-                        result = value2.Value.ToString();
+                        result = value.Value.ToString();
                     else
-                        result = value2.Value.ToString(format);
+                        result = value.Value.ToString(format);
                 }
             }
             else
             {
-                result = TypeHelper.GetString(obj2);
+                result = TypeHelper.GetString(propertyValue);
             }
             return result;
         }

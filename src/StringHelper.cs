@@ -70,7 +70,7 @@ namespace BraraVik
             {
                 return string.Empty;
             }
-            const string subfix = "...";
+            const string suffix = "...";
 
             StringBuilder sb = new StringBuilder();
             int len = 0;
@@ -86,7 +86,7 @@ namespace BraraVik
                 }
                 if (len > length)
                 {
-                    RemoveString(sb, subfix);
+                    RemoveString(sb, suffix);
                     break;
                 }
                 sb.Append(ch);
@@ -94,11 +94,11 @@ namespace BraraVik
             return sb.ToString();
         }
 
-        static void RemoveString(StringBuilder s, string subfix)
+        static void RemoveString(StringBuilder s, string suffix)
         {
             // Removes characters from the end until their width reaches three, so the suffix takes
             // no more width than was freed, or until none is left.
-            int length = subfix.Length;//三个点
+            int length = suffix.Length;//三个点
             int len = 0;
             for (int i = 1; i <= length; i++)
             {
@@ -114,7 +114,7 @@ namespace BraraVik
                 s.Remove(s.Length - 1, 1);
                 if (len >= length || s.Length == 0)
                 {
-                    s.Append(subfix);
+                    s.Append(suffix);
                     return;
                 }
             }
@@ -147,8 +147,8 @@ namespace BraraVik
                 if (inputString != null && inputString != string.Empty)
                 {
                     string str_Regex = @"\b(" + SqlStr + @")\b";
-                    Regex Regex = new Regex(str_Regex, RegexOptions.IgnoreCase);
-                    if (Regex.IsMatch(inputString))
+                    Regex regex = new Regex(str_Regex, RegexOptions.IgnoreCase);
+                    if (regex.IsMatch(inputString))
                         return false;
                 }
             }

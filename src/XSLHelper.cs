@@ -11,22 +11,22 @@ namespace BraraVik
     /// </summary>
     public class XSLHelper
     {
-        public static void XslTrans(string xslPath, params string[] xsl)
+        public static void XslTrans(string xslPath, params string[] paths)
         {
-            XslTrans(xslPath, null, xsl);
+            XslTrans(xslPath, null, paths);
         }
 
         /// <param name="listObj">向xslt中暴露对象，参数名对象类型名称</param>
-        public static void XslTrans(string xslPath, List<object> listObj, params string[] xsl)
+        public static void XslTrans(string xslPath, List<object> listObj, params string[] paths)
         {
             // With no pairs given, the input is taken as the .xml next to the XSL and the output
             // as the .txt next to it.
-            if (xsl.Length == 0)
+            if (paths.Length == 0)
             {
-                xsl = new string[2];
+                paths = new string[2];
                 //默认生成和xslt同名的xml和text（txt）
-                xsl[0] = Path.ChangeExtension(xslPath, ".xml");
-                xsl[1] = Path.ChangeExtension(xslPath, ".txt");
+                paths[0] = Path.ChangeExtension(xslPath, ".xml");
+                paths[1] = Path.ChangeExtension(xslPath, ".txt");
             }
             XslCompiledTransform transform = new XslCompiledTransform();
             // TrustedXslt turns on the document() function and embedded scripts for the
@@ -35,12 +35,12 @@ namespace BraraVik
             XmlResolver resolver = new XmlUrlResolver();
             transform.Load(xslPath, settings, resolver);
 
-            // The xsl arguments are read as source, destination pairs. An odd count throws
+            // The paths are read as source, destination pairs. An odd count throws
             // IndexOutOfRangeException on the last item.
-            for (int i = 0; i < xsl.Length; i += 2)
+            for (int i = 0; i < paths.Length; i += 2)
             {
-                string src = xsl[i];
-                string dest = xsl[i + 1];
+                string src = paths[i];
+                string dest = paths[i + 1];
                 XmlReader xsrc = XmlReader.Create(src);
                 XmlWriterSettings xwsettings = new XmlWriterSettings();
                 xwsettings.Encoding = transform.OutputSettings.Encoding;

@@ -44,14 +44,14 @@ namespace BraraVik.Security
         /// <summary>
         /// SHA1加密
         /// </summary>
-        /// <param name="md5source"></param>
+        /// <param name="sha1source"></param>
         /// <returns></returns>
-        public static string GetSHA1String(string md5source)
+        public static string GetSHA1String(string sha1source)
         {
-            var md5 = new SHA1CryptoServiceProvider();
-            var bt = Encoding.UTF8.GetBytes(md5source);
-            var targetData = md5.ComputeHash(bt);
-            md5.Clear();
+            var sha1 = new SHA1CryptoServiceProvider();
+            var bt = Encoding.UTF8.GetBytes(sha1source);
+            var targetData = sha1.ComputeHash(bt);
+            sha1.Clear();
             return BitConverter.ToString(targetData).Replace("-", "");
         }
 
@@ -125,10 +125,10 @@ namespace BraraVik.Security
             //为参数
             var RSA = new RSACryptoServiceProvider();
             RSA.FromXmlString(privateKey);
-            var cipherBytes = RSADecrypt(encrypted_Text, RSA.ExportParameters(true), false);
+            var plainBytes = RSADecrypt(encrypted_Text, RSA.ExportParameters(true), false);
             RSA.Clear();
             var ByteConverter = new UnicodeEncoding();
-            var strData_STR = ByteConverter.GetString(cipherBytes);
+            var strData_STR = ByteConverter.GetString(plainBytes);
             return strData_STR;
         }
 
@@ -220,8 +220,8 @@ namespace BraraVik.Security
             var desIV = enc.GetBytes(desIVStr);
 
             var btemp = Convert.FromBase64String(data);
-            var Dencryptdata = DESEncryptData(btemp, false, desKey, desIV);
-            return enc.GetString(Dencryptdata);
+            var Decryptdata = DESEncryptData(btemp, false, desKey, desIV);
+            return enc.GetString(Decryptdata);
         }
 
         /// <summary>

@@ -52,31 +52,31 @@ namespace BraraVik.Security
         {
             MemoryStream mStreamin = new MemoryStream(bytein);
             MemoryStream mStreamout = new MemoryStream(bytein.Length);
-            byte[] bKey = new Byte[100];
+            byte[] buffer = new Byte[100];
             long lTmpsize = 0;
             long lsize = mStreamin.Length;
             int ln;
-            DESCryptoServiceProvider tdesProviderin = new DESCryptoServiceProvider();
+            DESCryptoServiceProvider desProvider = new DESCryptoServiceProvider();
        
-            tdesProviderin.Mode = CipherMode.ECB;
-            tdesProviderin.Padding = PaddingMode.PKCS7;
+            desProvider.Mode = CipherMode.ECB;
+            desProvider.Padding = PaddingMode.PKCS7;
         
             ICryptoTransform cryptoTransform = null;
             if (isEncrypt)
             {
-                cryptoTransform = tdesProviderin.CreateEncryptor(desKey, null);
+                cryptoTransform = desProvider.CreateEncryptor(desKey, null);
             }
             else
             {
-                cryptoTransform = tdesProviderin.CreateDecryptor(desKey, null);
+                cryptoTransform = desProvider.CreateDecryptor(desKey, null);
             }
             CryptoStream csEncrypted = new CryptoStream(mStreamout, cryptoTransform,
                CryptoStreamMode.Write);
 
             while (lTmpsize < lsize)
             {
-                ln = mStreamin.Read(bKey, 0, 100);
-                csEncrypted.Write(bKey, 0, ln);
+                ln = mStreamin.Read(buffer, 0, 100);
+                csEncrypted.Write(buffer, 0, ln);
                 lTmpsize = lTmpsize + ln;
             }
             csEncrypted.Close();

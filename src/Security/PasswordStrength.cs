@@ -9,9 +9,9 @@ namespace BraraVik.Security
         /// <summary>
         /// 获取密码强度等级
         /// </summary>
-        public static PasswordLevel GetPasswordLevel(string paswword)
+        public static PasswordLevel GetPasswordLevel(string password)
         {
-            int score = GetPasswordScore(paswword);
+            int score = GetPasswordScore(password);
             if (score >= 0 && score < 20) return PasswordLevel.Very_Weak;
             else if (score >= 20 && score < 40) return PasswordLevel.Weak;
             else if (score >= 40 && score < 60) return PasswordLevel.Good;
@@ -107,10 +107,10 @@ namespace BraraVik.Security
             //检查连续字母
             string scharLwr = "abcdefghijklmnopqrstuvwxyz";
             string ccharInt = "01234567890";
-            int chk2 = 3;
-            for (int s = 0; s <= (scharLwr.Length - chk2); s++)
+            int sequenceLength = 3;
+            for (int s = 0; s <= (scharLwr.Length - sequenceLength); s++)
             {
-                string chkpasswd = scharLwr.Substring(s, chk2);
+                string chkpasswd = scharLwr.Substring(s, sequenceLength);
                 char[] chkpasswdZAArr = chkpasswd.ToCharArray();
                 Array.Reverse(chkpasswdZAArr);
 
@@ -120,9 +120,9 @@ namespace BraraVik.Security
                 }
             }
 
-            for (int s = 0; s <= (ccharInt.Length - chk2); s++)
+            for (int s = 0; s <= (ccharInt.Length - sequenceLength); s++)
             {
-                string chkpasswd = ccharInt.Substring(s, chk2);
+                string chkpasswd = ccharInt.Substring(s, sequenceLength);
                 char[] chkpasswdZAArr = chkpasswd.ToCharArray();
                 Array.Reverse(chkpasswdZAArr);
 

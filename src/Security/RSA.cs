@@ -71,10 +71,10 @@ namespace BraraVik.Security
             //FromXmlString需要制定一个包含
             //"<RSAKeyValue><Modulus></Modulus><Exponent></Exponent><P></P><Q></Q><DP></DP><DQ></DQ><InverseQ></InverseQ><D></D></RSAKeyValue>"
             //为参数
-            byte[] cipherBytes = RSA.Decrypt(encrypted_Text, false);
+            byte[] plainBytes = RSA.Decrypt(encrypted_Text, false);
             RSA.Clear();
             UnicodeEncoding ByteConverter = new UnicodeEncoding();
-            string strData_STR = ByteConverter.GetString(cipherBytes);
+            string strData_STR = ByteConverter.GetString(plainBytes);
             return strData_STR;
         }
 
@@ -82,10 +82,10 @@ namespace BraraVik.Security
         {
             byte[] encrypted_Text = Convert.FromBase64String(strData);
             RSACryptoServiceProvider RSA = GetRSAFromContainer(ContainerName);
-            byte[] cipherBytes = RSA.Decrypt(encrypted_Text, false);
+            byte[] plainBytes = RSA.Decrypt(encrypted_Text, false);
             RSA.Clear();
             UnicodeEncoding ByteConverter = new UnicodeEncoding();
-            string strData_STR = ByteConverter.GetString(cipherBytes);
+            string strData_STR = ByteConverter.GetString(plainBytes);
             return strData_STR;
         }
     }

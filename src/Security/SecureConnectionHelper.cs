@@ -12,13 +12,13 @@ namespace BraraVik.Security
             //Convert entropy to Byte Array
             byte[] entropyBytes = System.Text.Encoding.UTF8.GetBytes(applicationEntropy);
 
-            //iVBytes
-            int iVBytesSize = symm.KeySize / 8;
-            byte[] iVBytes = new byte[iVBytesSize];
-            Array.Copy(entropyBytes, iVBytes, Math.Min(entropyBytes.Length, iVBytesSize));
+            //keyBytes
+            int keyLength = symm.KeySize / 8;
+            byte[] keyBytes = new byte[keyLength];
+            Array.Copy(entropyBytes, keyBytes, Math.Min(entropyBytes.Length, keyLength));
 
             //Decryption
-            SymmetricCryptographer symmCrypt = new SymmetricCryptographer(symm, iVBytes);
+            SymmetricCryptographer symmCrypt = new SymmetricCryptographer(symm, keyBytes);
             byte[] cipherBytes = Convert.FromBase64String(cipherText);
 
             return Encoding.UTF8.GetString(symmCrypt.Decrypt(cipherBytes));
@@ -33,14 +33,14 @@ namespace BraraVik.Security
             //Convert entropy to Byte Array
             byte[] entropyBytes = System.Text.Encoding.UTF8.GetBytes(applicationEntropy);
             
-            //iVBytes
-            int iVBytesSize = symm.KeySize / 8;
-            byte[] iVBytes = new byte[iVBytesSize];
-            Array.Copy(entropyBytes, iVBytes, Math.Min(entropyBytes.Length, iVBytesSize));
+            //keyBytes
+            int keyLength = symm.KeySize / 8;
+            byte[] keyBytes = new byte[keyLength];
+            Array.Copy(entropyBytes, keyBytes, Math.Min(entropyBytes.Length, keyLength));
 
             //Encrypt the data and convert the result to a base 64 string to make it easy
             //to embed in XML.	
-            SymmetricCryptographer symmCrypt = new SymmetricCryptographer(symm, iVBytes);
+            SymmetricCryptographer symmCrypt = new SymmetricCryptographer(symm, keyBytes);
             byte[] plainBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
 
             return Convert.ToBase64String(symmCrypt.Encrypt(plainBytes));
